@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class NewBehaviourScript : MonoBehaviour {
+public class AnimateAll : MonoBehaviour {
 
 	public GameObject XmlCanvas;
     public static bool isplaybtnclicked = false,exitapp = false,backpressed = false;
