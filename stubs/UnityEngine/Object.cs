@@ -92,7 +92,11 @@ namespace UnityEngine
 				foreach (MonoBehaviour mb in tree[i].components.OfType<MonoBehaviour>().ToList())
 				{
 					if (value) UnityHost.Activate(mb);
-					else if (mb.enabled && mb.awoken) { UnityHost.Call(mb, "OnDisable"); UnityHost.StopCoroutines(mb); }
+					else
+					{
+						if (mb.enabled && mb.awoken) UnityHost.Call(mb, "OnDisable");
+						UnityHost.StopCoroutines(mb);
+					}
 				}
 			}
 		}
