@@ -24,7 +24,6 @@ public class CheckObjectCollision : MonoBehaviour {
 		void Start()
 		{
 			tiRef=GameObject.Find("GUI Text Timer").GetComponent<Timer>();
-				GUI.Label (new Rect (originalWidth * 0.05f, 120, 150, 100), cc + "/" + obj.Length, GameObject.Find ("GUI Text Timer").GetComponent<Timer> ().timerstyle);
 			welldonesound = gameObject.GetComponent<AudioSource>();
 			windowRect = new Rect(originalWidth*0.25f/2, originalHeight*.30f/2.5f, originalWidth*.75f, originalHeight*.75f);
 			okbtnRect = new Rect(originalWidth*.20f, originalHeight *.60f, originalWidth * .30f, originalHeight * .15f);
