@@ -128,6 +128,7 @@ public class RemoveObjects : MonoBehaviour {
 		CheckObjectCollision.forBull = true;
 		yield return new WaitForSeconds (4f);
 		showMsg = false;
+		tiRef.dragTxt.text = string.Empty;
 		target2.SetActive (true);
 		this.gameObject.SetActive (false);
 	}
