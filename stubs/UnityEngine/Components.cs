@@ -121,7 +121,8 @@ namespace UnityEngine
 		public Collider collider { get; internal set; }
 		public Vector3 point { get; internal set; }
 		public float distance { get; internal set; }
-		public Transform transform { get { return collider ? collider.transform : null; } }
+		/// <summary>The transform of the rigidbody hit, else of the collider, as Unity documents.</summary>
+		public Transform transform { get { return rigidbody ? rigidbody.transform : collider ? collider.transform : null; } }
 		public Rigidbody rigidbody { get { return collider ? collider.attachedRigidbody : null; } }
 	}
 
