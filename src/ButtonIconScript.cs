@@ -300,7 +300,7 @@ public class ButtonIconScript : MonoBehaviour {
 		
 		if(interstialImg2.sprite == null || interstialImg.sprite == null)
 		{
-			if(interstialAdGMObj.activeInHierarchy)
+			if(!interstialAdGMObj.activeInHierarchy)
 			{
 				print ("slow internet");
 				ShowDefaultInterstitial ();
