@@ -158,7 +158,6 @@ namespace UnityEngine
 	public sealed class AudioSource : Behaviour
 	{
 		public float pitch = 1f;
-		public AudioClip clip;
 		public bool isPlaying { get; private set; }
 		/// <summary>Kept for the host: how often Play or PlayOneShot was called.</summary>
 		public int timesPlayed { get; private set; }
@@ -225,10 +224,7 @@ namespace UnityEngine
 		public string text;
 	}
 
-	public sealed class GUIText : Behaviour
-	{
-		public string text;
-	}
+	public sealed class GUIText : Behaviour { }
 
 	/// <summary>A screen-space button: its rect is transform.position in viewport units plus pixelInset.</summary>
 	public sealed class GUITexture : Behaviour

@@ -274,8 +274,6 @@ namespace UnityEngine
 		public float yMin => m_y;
 		public float xMax => m_x + m_w;
 		public float yMax => m_y + m_h;
-		public Vector2 position => new Vector2(m_x, m_y);
-		public Vector2 size => new Vector2(m_w, m_h);
 
 		public bool Contains(Vector2 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
 		public bool Contains(Vector3 p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax;
