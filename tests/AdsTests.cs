@@ -96,8 +96,6 @@ public class AdsTests : IDisposable
 		UnityHost.Run(0.2f);
 	}
 
-	static void Escape() { UnityHost.SetKey(KeyCode.Escape, true); UnityHost.Frame(); UnityHost.SetKey(KeyCode.Escape, false); }
-
 	static string Size(object sprite) => ((Sprite)sprite).rect.width + "x" + ((Sprite)sprite).rect.height;
 	static Image Img(object ad, string field) => Scene.Get<Image>(ad, field);
 	static Sprite Art(object ad, string field) => Scene.Get<Sprite>(ad, field);
@@ -116,13 +114,13 @@ public class AdsTests : IDisposable
 	{
 		Home(Feed(), true);
 		Assert.True(ButtonIconScript.interstitialAdsShowing);
-		Escape();
+		Scene.Key(KeyCode.Escape);
 		Assert.False(ShowAd || home.exitPanel.activeSelf);
 		UnityHost.Run(1.1f);
 		Assert.True(home.exitPanel.activeSelf && !ButtonIconScript.interstitialAdsShowing && !ads.interstialAdGMObj.activeSelf);
 		home.ExitNo();
 		Assert.False(home.exitPanel.activeSelf);
-		Escape();
+		Scene.Key(KeyCode.Escape);
 		home.ExitYes();
 		Assert.True(home.exitPanel.activeSelf && UnityHost.QuitRequested);
 
@@ -130,7 +128,7 @@ public class AdsTests : IDisposable
 		Assert.True(!ads.gameObject.activeSelf && !home.playbtn.activeSelf && home.backbtn.activeSelf && banner.gameObject.activeSelf);
 		UnityHost.Run(0.2f);
 		Assert.Equal("32x5", Size(Img(banner, "topBanner").sprite));
-		Escape();
+		Scene.Key(KeyCode.Escape);
 		home.OnBackButtonClicked();
 		UnityHost.Frame();
 		Assert.Equal(3, loads);

@@ -6,13 +6,6 @@ public class MenuTests
 {
 	const string Loading = "<size=60>Loading</size>";
 
-	static void Key(KeyCode key)
-	{
-		UnityHost.SetKey(key, true);
-		UnityHost.Frame();
-		UnityHost.SetKey(key, false);
-	}
-
 	[Fact]
 	public void LoadingOverlayLivesAcrossLoadsAndEscapeLoadsTheLevelBefore()
 	{
@@ -31,10 +24,10 @@ public class MenuTests
 		Assert.Empty(UnityHost.Labels);
 		Assert.True(first && !second);
 
-		Key(KeyCode.Escape);
+		Scene.Key(KeyCode.Escape);
 		Assert.Equal(new[] { Loading }, UnityHost.Labels);
 		Assert.Equal(0, Application.loadedLevel);
-		Key(KeyCode.Escape);
+		Scene.Key(KeyCode.Escape);
 		Assert.Empty(UnityHost.Labels);
 		Assert.Equal(0, Application.loadedLevel);
 		Assert.Empty(UnityHost.Errors);
@@ -74,9 +67,9 @@ public class MenuTests
 		UnityHost.AddScene(0, () => { });
 		UnityHost.AddScene(2, () => back = Scene.Add<NewBehaviourScript2>("Back"));
 		UnityHost.LoadLevel(2);
-		Key(KeyCode.UpArrow);
+		Scene.Key(KeyCode.UpArrow);
 		Assert.Equal(2, Application.loadedLevel);
-		Key(KeyCode.Escape);
+		Scene.Key(KeyCode.Escape);
 		Assert.Equal(0, Application.loadedLevel);
 
 		UnityHost.LoadLevel(2);

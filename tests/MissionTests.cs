@@ -13,13 +13,6 @@ public class MissionTests
 
 	static GameObject[] Many(string name, int n) { return Enumerable.Range(0, n).Select(i => Off(Scene.Object(name + i))).ToArray(); }
 
-	static Button Btn(string name)
-	{
-		Button b = Scene.Add<Button>(name);
-		Scene.Add<Text>("Text", b.gameObject);
-		return b;
-	}
-
 	static string Label(Component c) { return c.transform.GetChild(0).GetComponent<Text>().text; }
 
 	/// <summary>Level 3 as the scene holds it, loaded for a vehicle; runs its first two frames.</summary>
@@ -57,9 +50,9 @@ public class MissionTests
 			t.tryagsound = new[] { new AudioClip() };
 			t.controls = Off(Scene.Object("controls"));
 			t.timeTxt = Scene.Add<Text>("timeTxt"); t.missionTxt = Scene.Add<Text>("missionTxt2");
-			t.OkBtn = Btn("OK"); t.pauseBtn = Btn("pause"); t.resumeBtn = Btn("resume");
-			t.tryAgainBtn = Btn("tryagain"); t.nxtMissionBtn = Btn("next");
-			t.readyToGobtn = Btn("ready").gameObject;
+			t.OkBtn = Scene.Button("OK"); t.pauseBtn = Scene.Button("pause"); t.resumeBtn = Scene.Button("resume");
+			t.tryAgainBtn = Scene.Button("tryagain"); t.nxtMissionBtn = Scene.Button("next");
+			t.readyToGobtn = Scene.Button("ready").gameObject;
 		});
 		LoadingScreen.show();
 		UnityHost.LoadLevel(3);

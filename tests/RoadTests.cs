@@ -12,13 +12,6 @@ public class RoadTests
 	Material b = new Material(), m = new Material(), r = new Material();
 	mixerScript mixing;
 
-	static Button Btn(string name, GameObject parent)
-	{
-		Button btn = Scene.Add<Button>(name, parent);
-		Scene.Add<Text>("Text", btn.gameObject);
-		return btn;
-	}
-
 	/// <summary>Builds the scene for the road of mission ctr1 and runs it past the half second and the first OK.</summary>
 	void Build(int brLevel = 0, int ctr1 = 0)
 	{
@@ -32,8 +25,8 @@ public class RoadTests
 			GameObject ui = Scene.Object("Canvas");
 			timer = Scene.Add<Timer>("GUI Text Timer", ui);
 			timer.gameObject.AddComponent<AudioSource>();
-			timer.readyToGobtn = Btn("Ready", ui).gameObject;
-			timer.nxtMissionBtn = Btn("Next", ui); timer.tryAgainBtn = Btn("Again", ui); timer.OkBtn = Btn("OK", ui);
+			timer.readyToGobtn = Scene.Button("Ready", ui).gameObject;
+			timer.nxtMissionBtn = Scene.Button("Next", ui); timer.tryAgainBtn = Scene.Button("Again", ui); timer.OkBtn = Scene.Button("OK", ui);
 			timer.missionTxt = Scene.Add<Text>("Mission text", ui);
 			timer.timeTxt = Scene.Add<Text>("Time", ui);
 			timer.missionWindow = window = Scene.Object("Window", ui);

@@ -23,6 +23,22 @@ static class Scene
 		return Object(name, parent, tag).AddComponent<T>();
 	}
 
+	/// <summary>A UI button with its label Text as first child, as the scene holds the HUD's buttons.</summary>
+	public static UnityEngine.UI.Button Button(string name, GameObject parent = null)
+	{
+		UnityEngine.UI.Button button = Add<UnityEngine.UI.Button>(name, parent);
+		Add<UnityEngine.UI.Text>("Text", button.gameObject);
+		return button;
+	}
+
+	/// <summary>Holds a key for one frame.</summary>
+	public static void Key(KeyCode key)
+	{
+		UnityHost.SetKey(key, true);
+		UnityHost.Frame();
+		UnityHost.SetKey(key, false);
+	}
+
 	/// <summary>The localization object, its English strings set as the inspector would.</summary>
 	public static localizedScript Strings()
 	{
