@@ -15,10 +15,11 @@ public class BulldozerTests
 	Collider[] packs = new Collider[2];
 	GameObject[] arrows = new GameObject[2];
 
+	public BulldozerTests() { Reset(); }
+
 	/// <summary>The mission's shared objects: the HUD (its own script off), main camera, controls, bulldozer, arrow.</summary>
 	void Mission(int blevel, int ctr)
 	{
-		Reset();
 		PlayerPrefs.SetInt("Blevel", blevel);
 		CheckNxtMission.ctr_b = ctr;
 		Timer.gameover = false;
