@@ -162,6 +162,7 @@ public class MenuTests
 			UnityHost.ClickGUI(at);
 			UnityHost.Frame();
 			Assert.Equal(level, Application.loadedLevel);
+			Assert.Equal(level != 2, UnityHost.Labels.Contains(Loading));
 		}
 		PlayerPrefs.SetInt("Tlevel", 6);
 		CheckNxtMission.ctr_t = 0;
