@@ -28,6 +28,7 @@ public class CheckNxtMission : MonoBehaviour {
 	void Start () {
 		AdmobAd.Instance().RepositionBannerAd(AdmobAd.AdLayout.BOTTOM_RIGHT);
 		timervalue = 0;
+		CheckObjectCollision.forBull = false;
 		which_veh = PlayerPrefs.GetString("veh");
 	}
 	void OnGUI11(){

@@ -234,10 +234,11 @@ public class BulldozerTests
 	public void PacksLeavingClearTheYardThenTheNextTargetShows()
 	{
 		GameObject yard = null, light = null, src = null, sub = null, next = null;
-		Build(() =>
+		AddScene(3, () =>
 		{
 			Mission(8, 8);
 			Zone();
+			Scene.Add<CheckNxtMission>("Terrain").missionTxt = Scene.Add<Text>("Mission").gameObject;
 			RemoveObjects r = (yard = Scene.Object("yard")).AddComponent<RemoveObjects>();
 			yard.AddComponent<ReachedBDWaterYard>().sourcego_light = light = Scene.Object("light");
 			r.obj = new[] { packs[0].gameObject, packs[1].gameObject };
@@ -247,6 +248,7 @@ public class BulldozerTests
 			sub.SetActive(false); next.SetActive(false);
 			for (int i = 0; i < 2; i++) { PlaceObjects o = r.obj[i].AddComponent<PlaceObjects>(); o.arrow = arrows[i]; o.water = yard; }
 		});
+		LoadLevel(3);
 		Frame();
 		yard.SendMessage("OnTriggerEnter", body);
 		Assert.False(light.activeSelf);
@@ -265,6 +267,12 @@ public class BulldozerTests
 		Assert.False(next.activeSelf);
 		Run(0.2f);
 		Assert.True(On(next) && Off(yard) && hud.dragTxt.text == "");
+
+		LoadLevel(3);
+		Frame();
+		zone.SendMessage("OnTriggerEnter", body);
+		Run(3.1f);
+		Assert.True(Timer.gameover);
 		Assert.Empty(Errors);
 	}
 }
