@@ -180,13 +180,22 @@ public class XmlDownloaderUnityScript : MonoBehaviour
 		var appName = string.Empty;
 
 		XmlNodeList _nodeList;
+		var _otherApps = NumbOfOtherApps ("IntstialApp", totalNumbOfBgAppsAvailableInXML);
+
+		if (_otherApps == 0) {
+			isLoadingInterstialAd = false;
+			if (finishedLoading != null) {
+				finishedLoading (false);
+			}
+			yield break;
+		}
 
 		do {
 			appNumber = Random.Range (0, totalNumbOfBgAppsAvailableInXML);
 			appName = "IntstialApp" + (appNumber + 1);
 			_nodeList = maDocument.GetElementsByTagName (appName);
 			_uniqueName = _nodeList [0].ChildNodes.Item (4).InnerText;
-		} while ((_uniqueName == theseAppUniqueName) || (appNumber == currentInterstialAdNumb && totalNumbOfBgAppsAvailableInXML > 1));
+		} while ((_uniqueName == theseAppUniqueName) || (appNumber == currentInterstialAdNumb && _otherApps > 1));
 
 		Debug.Log ("Unique Name interStial " + appNumber + " and current Inter Numbe " + currentInterstialAdNumb);
 
@@ -220,6 +229,7 @@ public class XmlDownloaderUnityScript : MonoBehaviour
 		if (_interstialDlingClient.error != null) {
 			Debug.Log ("Error while downloading icon Img" + _interstialDlingClient.error + " and iconImg Url " + _downloadImgLinkName);
 			interstialImgDownloaded = false;
+			isLoadingInterstialAd = false;
 			if (finishedLoading != null) {
 				finishedLoading (false);
 			}
@@ -235,6 +245,18 @@ public class XmlDownloaderUnityScript : MonoBehaviour
 				finishedLoading (true);
 			}
 		}
+	}
+
+	/// <summary>How many of the first _total entries named _tagPrefix plus their number belong to another app.</summary>
+	private int NumbOfOtherApps (string _tagPrefix, int _total)
+	{
+		var _count = 0;
+		for (int i = 1; i <= _total; i++) {
+			if (maDocument.GetElementsByTagName (_tagPrefix + i) [0].ChildNodes.Item (4).InnerText != theseAppUniqueName) {
+				_count++;
+			}
+		}
+		return _count;
 	}
 
 	private IEnumerator DownloadBgImg (string imgUrl)
@@ -274,6 +296,11 @@ public class XmlDownloaderUnityScript : MonoBehaviour
 		var appName = string.Empty;
 
 		XmlNodeList _nodeList;
+
+		if (NumbOfOtherApps ("app", totalNumbOfAppsAvaialbeInXML) == 0) {
+			DownloadingFinished (null, null, null, null);
+			yield break;
+		}
 
 		do {
 			appNumber = Random.Range (0, totalNumbOfAppsAvaialbeInXML);
@@ -342,6 +369,11 @@ public class XmlDownloaderUnityScript : MonoBehaviour
 		var appName = string.Empty;
 
 		XmlNodeList _nodeList;
+
+		if (NumbOfOtherApps ("banner", totalNumbOfBannerAppsAvaialbeInXML) == 0) {
+			DownloadingFinished (null, null, null);
+			yield break;
+		}
 
 		do {
 			appNumber = Random.Range (0, totalNumbOfBannerAppsAvaialbeInXML);

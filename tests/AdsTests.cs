@@ -30,13 +30,13 @@ public class AdsTests : IDisposable
 		return Url(file);
 	}
 
-	/// <summary>The feed: entry 1 of each kind is this app's own, the others another app's.</summary>
-	string Feed(bool images = true)
+	/// <summary>The feed: entry 1 of each kind is this app's own, the others another app's; the counts say how many are listed.</summary>
+	string Feed(bool images = true, int bgApps = 3, int apps = 2)
 	{
 		string I(string f, int w, int h) => images ? Png(f, w, h) : Url("none.png");
 		string E(string tag, params string[] c) => $"<{tag}>" + string.Concat(c.Select(x => $"<c>{x}</c>")) + $"</{tag}>";
 		string me = "<c/><c/><c/><c/><c>ThisApp</c><c/><c/>";
-		File.WriteAllText(Path.Combine(dir, "feed.xml"), "<f><NumberOfApps>2</NumberOfApps><NumberOfBGApps>3</NumberOfBGApps><NumberOfBannerApps>2</NumberOfBannerApps>"
+		File.WriteAllText(Path.Combine(dir, "feed.xml"), $"<f><NumberOfApps>{apps}</NumberOfApps><NumberOfBGApps>{bgApps}</NumberOfBGApps><NumberOfBannerApps>{apps}</NumberOfBannerApps>"
 			+ $"<app1>{me}</app1><banner1>{me}</banner1><IntstialApp1>{me}</IntstialApp1>"
 			+ E("app2", I("icon.png", 64, 48), "and-App", "ios-App", "Other App", "Other") + E("banner2", I("banner.png", 32, 5), "and-Banner", "ios-Banner", "B", "Other")
 			+ string.Concat("23".Select(n => E("IntstialApp" + n, "", "and-Ad", "ios-Ad", "Big Ad", "Other", I("phone.png", 30, 60), I("tablet.png", 40, 30))))
@@ -240,6 +240,33 @@ public class AdsTests : IDisposable
 		Assert.True(ShowAd && Img(ads, "interstialImg").sprite == Art(ads, "defaultInterstitialImgOther"));
 		Assert.True(icon.sprite == Art(ads, "defaultIcon") && top.sprite == Art(banner, "defaultBannerImg"));
 		Assert.False(XmlDownloaderUnityScript.instance.interstialImgDownloaded);
+		Png("none.png", 30, 60);
+		UnityHost.LoadLevel(0);
+		UnityHost.Run(0.2f);
+		Assert.True(XmlDownloaderUnityScript.instance.interstialImgDownloaded);
 		Assert.Empty(UnityHost.Errors);
+	}
+
+	[Fact]
+	public void AFeedOfThisAppAloneGivesNoAdsAndASingleOtherAdLoadsAgain()
+	{
+		object[] got = null;
+		UnityHost.AddScene(0, () => Downloader(Feed(true, 1, 1)));
+		UnityHost.LoadLevel(0);
+		XmlDownloaderUnityScript feed = XmlDownloaderUnityScript.instance;
+		for (int i = 0; i < 2; i++) feed.StartCoroutine(feed.DownloadImgOfApp((s, link, text, bg) => got = new object[] { s, link, text, bg }));
+		Assert.True(got.All(o => o == null) && !feed.interstialImgDownloaded);
+		got = null;
+		feed.StartCoroutine(feed.DownloadBanner((s, link, text) => got = new object[] { s, link, text }));
+		Assert.True(got.All(o => o == null));
+
+		UnityHost.Reset();
+		UnityHost.AddScene(0, () => Downloader(Feed(true, 2)));
+		UnityHost.LoadLevel(0);
+		feed = XmlDownloaderUnityScript.instance;
+		feed.StartCoroutine(feed.DownloadImgOfApp((s, link, text, bg) => { }));
+		feed.AdClickedOrCloseBtnClicked(false);
+		feed.LoadInterstialAd();
+		Assert.True(feed.interstialImgDownloaded && feed.interstitial_ads_name == "Big Ad");
 	}
 }
