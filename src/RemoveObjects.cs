@@ -78,13 +78,11 @@ public class RemoveObjects : MonoBehaviour {
 
 	void OnTriggerExit(Collider other)
 	{
-				if (flag == false) {
 				if (other.gameObject.tag == "pack") {
 					ccbull++;
 					Debug.Log("removed c "+ccbull);
 					flag = true;
 				}
-		}
 	}
 
     void OnGUI11()

@@ -254,11 +254,9 @@ public class BulldozerTests
 		Assert.False(light.activeSelf);
 		yard.SendMessage("OnTriggerStay", packs[1]);
 		yard.SendMessage("OnTriggerExit", packs[0]);
-		yard.SendMessage("OnTriggerExit", packs[1]);
 		packs[0].gameObject.SendMessage("OnCollisionExit", new Collision(Thing("trigger", "Untagged")));
 		Frame();
 		Assert.True(Off(arrows[0]) && On(arrows[1], packs[1].gameObject));
-		Touch(packs[1]);
 		yard.SendMessage("OnTriggerExit", packs[1]);
 		Frame();
 		Assert.Equal("The yard is cleared", hud.dragTxt.text);
