@@ -19,7 +19,7 @@ public class Point_To_Source : MonoBehaviour
 	{
 		src = GameObject.FindGameObjectWithTag("source");
 		
-		if(src.activeInHierarchy == true)
+		if(src != null && src.activeInHierarchy == true)
 		{
 		 lookpos = src.transform.position - transform.position;
 		// Zeroing the height difference keeps the pointer level, however high or low the source

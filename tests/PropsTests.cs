@@ -83,9 +83,14 @@ public class PropsTests
 	{
 		UnityHost.Reset();
 		Point_To_Source arrow = Scene.Add<Point_To_Source>("Arrow");
-		Scene.Object("source", null, "source").transform.position = new Vector3(10, 40, 0);
+		GameObject source = Scene.Object("source", null, "source");
+		source.transform.position = new Vector3(10, 40, 0);
 		UnityHost.Frame(0.1f);
 		CameraTests.Near(new Vector3(0, 90 * 3 * 0.1f, 0), arrow.transform.eulerAngles);
+		source.SetActive(false);
+		UnityHost.Frame(0.1f);
+		CameraTests.Near(new Vector3(0, 90 * 3 * 0.1f, 0), arrow.transform.eulerAngles);
+		Assert.Empty(UnityHost.Errors);
 	}
 
 	[Fact]
