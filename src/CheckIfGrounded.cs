@@ -33,7 +33,7 @@ public class CheckIfGrounded : MonoBehaviour {
 	}
 	void OnTriggerEnter (Collider other) {
 		
-		if (other.transform.parent.gameObject.name == "Truck" ) {
+		if (other.transform.parent != null && other.transform.parent.gameObject.name == "Truck" ) {
 			c++;
 			Debug.Log("trigg c "+c);
 			triggered=true;
@@ -41,7 +41,7 @@ public class CheckIfGrounded : MonoBehaviour {
 	}
 	void OnTriggerExit (Collider other) {
 		
-		if (other.transform.parent.gameObject.name == "Truck" ) {
+		if (other.transform.parent != null && other.transform.parent.gameObject.name == "Truck" ) {
 			
 			triggered=false;
 			isGrounded=false;

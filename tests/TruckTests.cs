@@ -156,7 +156,9 @@ public class TruckTests
 		Assert.False(arrow.GetComponent<Point_To_Source>().enabled || src.maincamera.enabled || light.GetComponent<Light>().enabled || light.GetComponent<GlowSpot>().enabled);
 		Assert.True(src.sourcecam.activeSelf && t.panelGmRef.activeSelf && t.camButton.gameObject.activeSelf && man.GetComponent<WakeCharacter>().enabled);
 		Assert.Equal((Scene.English[29], "0/2"), (t.lastTxt.text, t.reamingItemTxt.text));
-		foreach (GameObject b in boxes) b.SendMessage("OnTriggerEnter", truck);
+		Collider ramp = Scene.Add<BoxCollider>("ramp");
+		foreach (GameObject b in boxes) { b.SendMessage("OnTriggerEnter", ramp); b.SendMessage("OnTriggerEnter", truck); }
+		boxes[0].SendMessage("OnTriggerExit", ramp);
 		UnityHost.Frame();
 		Assert.True(t.readyToGobtn.activeSelf);
 		boxes[1].SendMessage("OnTriggerExit", truck);
