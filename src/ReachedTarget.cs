@@ -159,7 +159,7 @@ public class ReachedTarget : MonoBehaviour {
 	void OnTriggerEnter(Collider other)
 	{
 		isTruckRev = GameObject.Find("Truck").GetComponent<JeepScript>().isreverse;
-		if (other.transform.parent.gameObject.name == "Truck") 
+		if (other.transform.parent != null && other.transform.parent.gameObject.name == "Truck") 
 		{
 			lookbool = true;
 			GameObject.Find("Arrow").GetComponent<Point_To_Target>().enabled = false;

@@ -214,6 +214,7 @@ public class TruckTests
 			rt.box = new[] { Scene.Object("box", rt.cartpivot), Scene.Object("box", rt.cartpivot) };
 		});
 		UnityHost.Frame();
+		rt.gameObject.SendMessage("OnTriggerEnter", Scene.Add<BoxCollider>("car"));
 		rt.gameObject.SendMessage("OnTriggerEnter", trigger);
 		UnityHost.Frame();
 		Assert.Equal(!reverse, hud.panelGmRef.activeSelf);
