@@ -159,8 +159,8 @@ public class JeepScript : MonoBehaviour
 			WheelBRTrans_1.Rotate(WheelBR_1.rpm / 60 * 360 * Time.deltaTime, 0, 0);
 			WheelBLTrans_1.Rotate(WheelBL_1.rpm / 60  * 360 * Time.deltaTime, 0, 0);
 			
-			WheelFLTrans.Rotate(WheelBL.rpm / 60         * 360 * Time.deltaTime, 0, 0);
-			WheelFRTrans.Rotate(WheelBR.rpm / 60         * 360 * Time.deltaTime, 0, 0);
+			WheelFLTrans.Rotate(WheelFL.rpm / 60         * 360 * Time.deltaTime, 0, 0);
+			WheelFRTrans.Rotate(WheelFR.rpm / 60         * 360 * Time.deltaTime, 0, 0);
 			// Keeps the rolling angle in x and sets the yaw to the collider's steer angle minus
 			// the current z angle.
 			WheelFLTrans.localEulerAngles = new Vector3(WheelFLTrans.localEulerAngles.x, WheelFL.steerAngle - WheelFLTrans.localEulerAngles.z, WheelFLTrans.localEulerAngles.z);
@@ -487,10 +487,10 @@ public class JeepScript : MonoBehaviour
 							WheelBR_1.brakeTorque = 0;
 						}
 						// The left and right tests above clear isreverse; this restores it when
-						// the same touch also lies on the down button.
+						// this touch or an earlier one holds the down button.
 						if(leftbtn.HitTest(touch.position)||rightbtn.HitTest(touch.position))
 						{
-							if (downbtn.HitTest(touch.position))
+							if (axisV == -1)
 							{
 								isreverse = true;
 							}
