@@ -3,29 +3,24 @@ using UnityEngine;
 [AddComponentMenu("Camera-Control/Mouse Look")]
 public class MouseLook : MonoBehaviour
 {
-	public MouseLook()
-	{
-	}
-
 	private void Update()
 	{
-		float num;
-		if (this.axes == MouseLook.RotationAxes.MouseXAndY)
+		if (axes == RotationAxes.MouseXAndY)
 		{
-			num = this.transform.localEulerAngles.y + Input.GetAxis("Mouse X") * this.sensitivityX;
-			this.rotationY += Input.GetAxis("Mouse Y") * this.sensitivityY;
-			this.rotationY = Mathf.Clamp(this.rotationY, this.minimumY, this.maximumY);
-			this.transform.localEulerAngles = new Vector3(-this.rotationY, num, 0f);
+			float rotationX = transform.localEulerAngles.y + Input.GetAxis("Mouse X") * sensitivityX;
+			rotationY += Input.GetAxis("Mouse Y") * sensitivityY;
+			rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
+			transform.localEulerAngles = new Vector3(-rotationY, rotationX, 0f);
 		}
-		else if (this.axes == MouseLook.RotationAxes.MouseX)
+		else if (axes == RotationAxes.MouseX)
 		{
-			this.transform.Rotate(0f, Input.GetAxis("Mouse X") * this.sensitivityX, 0f);
+			transform.Rotate(0f, Input.GetAxis("Mouse X") * sensitivityX, 0f);
 		}
 		else
 		{
-			this.rotationY += Input.GetAxis("Mouse Y") * this.sensitivityY;
-			this.rotationY = Mathf.Clamp(this.rotationY, this.minimumY, this.maximumY);
-			this.transform.localEulerAngles = new Vector3(-this.rotationY, this.transform.localEulerAngles.y, 0f);
+			rotationY += Input.GetAxis("Mouse Y") * sensitivityY;
+			rotationY = Mathf.Clamp(rotationY, minimumY, maximumY);
+			transform.localEulerAngles = new Vector3(-rotationY, transform.localEulerAngles.y, 0f);
 		}
 	}
 	private void Start()
@@ -42,7 +37,7 @@ public class MouseLook : MonoBehaviour
 	public float maximumY = 60f;
 	public float sensitivityX = 15f;
 	public float sensitivityY = 15f;
-	public MouseLook.RotationAxes axes;
+	public RotationAxes axes;
 	private float rotationY;
 
 	public enum RotationAxes
