@@ -229,12 +229,12 @@ public class JeepScript : MonoBehaviour
 							// straight ahead, so steering is zero there.
 							if(Mathf.Round(signedx) > 0) 
 							{
-							Vector3 vector3 = hit.point - transform.position;
+							Vector3 toPoint = hit.point - transform.position;
 							
-							Vector3 vector4 = transform.forward;
+							Vector3 heading = transform.forward;
 							// Vector3.Angle is unsigned (0–180), so the branch supplies the sign.
 							// For example, a 40° angle with speed 0.5 steers 20° right.
-							float angle = Vector3.Angle(vector3, vector4);
+							float angle = Vector3.Angle(toPoint, heading);
 
 							isreverse = false;
 
@@ -262,10 +262,10 @@ public class JeepScript : MonoBehaviour
 							}
 							else if(Mathf.Round(signedx) < 0) 
 							{
-							Vector3 vector5 = hit.point - transform.position;
+							Vector3 toPoint = hit.point - transform.position;
 							
-							Vector3 vector6 = transform.forward;
-							float angle = Vector3.Angle(vector5, vector6);
+							Vector3 heading = transform.forward;
+							float angle = Vector3.Angle(toPoint, heading);
 
 							isreverse = false;
 
@@ -323,12 +323,12 @@ public class JeepScript : MonoBehaviour
 							if(Mathf.Round(signedx) > 0) 
 							{
 
-							Vector3 vector5 = hit.point - transform.position;
+							Vector3 toPoint = hit.point - transform.position;
 							
 							// Measured against the backward direction, so a point straight behind
 							// gives an angle of 0.
-							Vector3 vector6 = -transform.forward;
-							float angle = Vector3.Angle(vector5, vector6);
+							Vector3 heading = -transform.forward;
+							float angle = Vector3.Angle(toPoint, heading);
 
 							isreverse = true;
 
@@ -355,10 +355,10 @@ public class JeepScript : MonoBehaviour
 							}
 							else if(Mathf.Round(signedx) < 0) 
 							{
-							Vector3 vector6 = hit.point - transform.position;
+							Vector3 toPoint = hit.point - transform.position;
 							
-							Vector3 vector7 = -transform.forward;
-							float angle = Vector3.Angle(vector6, vector7);
+							Vector3 heading = -transform.forward;
+							float angle = Vector3.Angle(toPoint, heading);
 
 							isreverse = true;
 
