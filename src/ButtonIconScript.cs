@@ -116,7 +116,7 @@ public class ButtonIconScript : MonoBehaviour {
         parental_inputtext.text = String.Empty;
         //  Generate Problems between some numbers
         int num1 = UnityEngine.Random.Range(10, 20);
-        int num2 = UnityEngine.Random.Range(0, 10); ;
+        int num2 = UnityEngine.Random.Range(0, 10);
 
         parental_questtext.text = string.Format("{0} + {1} =", num1, num2);
         parental_result = num1 + num2;
@@ -193,7 +193,7 @@ public class ButtonIconScript : MonoBehaviour {
 		if(gameObject.activeInHierarchy)
 		{			
 			StartCoroutine(XmlDownloaderUnityScript.instance.DownloadImgOfApp((_sprite,_urlToClick,contrainer,_bgImgSprite) => {
-				if(_urlToClick != null && _bgImgSprite!=null && _bgImgSprite!=null)
+				if(_urlToClick != null && _bgImgSprite!=null)
 				{	
 					print("Icon img downloaded");
 					iconImg.sprite = _sprite;

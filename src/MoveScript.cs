@@ -158,7 +158,7 @@ public class MoveScript : MonoBehaviour
 
 	float InputGetAxis (string axis) {
 		float d = Input.GetAxis (axis);
-		if (Mathf.Abs (d) > (float)0.005)
+		if (Mathf.Abs (d) > 0.005f)
 			return d;
 		if (axis == "Horizontal")
 			return axisH;
@@ -187,10 +187,10 @@ public class MoveScript : MonoBehaviour
 	Rect findRect (float actualX, float actualY, float actualWidth, float actualHeight)
 	{
 		float resizedX, resizedY, ratioWidth, ratioHeight;
-		ratioWidth = ((float)Screen.width) * actualWidth / originalWidth;
-		ratioHeight = ((float)Screen.height) * actualHeight / originalHeight;
-		resizedX = ((float)Screen.width) * actualX / originalWidth;
-		resizedY = ((float)Screen.height) * actualY / originalHeight;
+		ratioWidth = Screen.width * actualWidth / originalWidth;
+		ratioHeight = Screen.height * actualHeight / originalHeight;
+		resizedX = Screen.width * actualX / originalWidth;
+		resizedY = Screen.height * actualY / originalHeight;
 		return new Rect(resizedX, resizedY, ratioWidth, ratioHeight);
 	}
 }

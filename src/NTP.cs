@@ -17,6 +17,6 @@ public class NTP : MonoBehaviour {
 		float Xoffset =Screen.width - spritetexture.width*offset/size;
 		Vector3 actorScreenPos = cam.WorldToScreenPoint(transform.position);
 		Vector3 finalPos = cam.ScreenToWorldPoint(new Vector3(Xoffset,actorScreenPos.y,actorScreenPos.z));
-		transform.position = finalPos;;
+		transform.position = finalPos;
 	}
 }

@@ -26,10 +26,10 @@ public class ReachedBDWaterYard : MonoBehaviour {
 	Rect findRect (float actualX, float actualY, float actualWidth, float actualHeight)
 	{
 		float resizedX, resizedY, ratioWidth, ratioHeight;
-		ratioWidth = ((float)Screen.width) * actualWidth / originalWidth;
-		ratioHeight = ((float)Screen.height) * actualHeight / originalHeight;
-		resizedX = ((float)Screen.width) * actualX / originalWidth;
-		resizedY = ((float)Screen.height) * actualY / originalHeight;
+		ratioWidth = Screen.width * actualWidth / originalWidth;
+		ratioHeight = Screen.height * actualHeight / originalHeight;
+		resizedX = Screen.width * actualX / originalWidth;
+		resizedY = Screen.height * actualY / originalHeight;
 		return new Rect(resizedX, resizedY, ratioWidth, ratioHeight);
 	}
 }

@@ -11,7 +11,7 @@ public class guiTextureScript : MonoBehaviour {
 	}
 	
 	void setScale () {
-		widthHeightRaito = (float)Screen.width / (float)Screen.height;
+		widthHeightRaito = (float)Screen.width / Screen.height;
 		transform.localScale = new Vector3 (scaleOnRaitio.x, widthHeightRaito * scaleOnRaitio.y, transform.localScale.z);	
 	}
 	
