@@ -40,11 +40,11 @@ public class IsBullOnRoad : MonoBehaviour {
 
 	}
     
-     private bool myPrivaVariable = false;
+     private bool startDelayOver = false;
  
     void changeBool()
     {
-        myPrivaVariable = true;
+        startDelayOver = true;
     }
 
 	void OnEnable () {
@@ -56,7 +56,7 @@ public class IsBullOnRoad : MonoBehaviour {
 	}
 	void Update()
 	{
-        if (!myPrivaVariable)
+        if (!startDelayOver)
             return;
         
         if(GameObject.Find("GUI Text Timer") && tiRef==null)

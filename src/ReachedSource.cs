@@ -12,7 +12,7 @@ public class ReachedSource : MonoBehaviour
 {
 	/// <summary>
 	/// lookbool shows the camera button after arrival; dropmsg shows the arrival message until
-	/// Wait2222 clears it.
+	/// WaitToHideMsg clears it.
 	/// </summary>
 	bool lookbool = false, dropmsg=false;
 	
@@ -52,7 +52,7 @@ public class ReachedSource : MonoBehaviour
 		// finish clears dropmsg.
 		if(dropmsg == true)
 			{
-				StartCoroutine(Wait2222());
+				StartCoroutine(WaitToHideMsg());
 				tiRef.panelGmRef.SetActive(true);
 				tiRef.lastTxt.text = localizedScript.instance.getLocalizedString(29);
 			}
@@ -172,7 +172,7 @@ public class ReachedSource : MonoBehaviour
 		  		GUI.matrix = Matrix4x4.TRS (Vector3.zero, Quaternion.identity,scale);
 				GUI.matrix = svMat11;
 		 
-			StartCoroutine(Wait2222());
+			StartCoroutine(WaitToHideMsg());
 			}
 		    
 		    if(showboxno == true)
@@ -209,7 +209,7 @@ public class ReachedSource : MonoBehaviour
 	 /// <summary>
 	 /// Clears the arrival message four seconds after it starts.
 	 /// </summary>
-	 IEnumerator Wait2222()
+	 IEnumerator WaitToHideMsg()
 		  {
 		  yield return new WaitForSeconds(4f);
 		   dropmsg = false;

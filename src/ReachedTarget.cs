@@ -63,13 +63,13 @@ public class ReachedTarget : MonoBehaviour {
 			truck.transform.Translate(Vector3.forward * Time.deltaTime * 0.7f);
 			StartCoroutine(stopMovLil());
 		}
-		// Wait2222 is started on each frame the message is up, and the earliest one clears
+		// WaitToHideMsg is started on each frame the message is up, and the earliest one clears
 		// revGearMsg four seconds later.
 		if (revGearMsg) 
 		{
 			tiRef.panelGmRef.SetActive(true);
 			tiRef.lastTxt.text = localizedScript.instance.getLocalizedString(30);
-			StartCoroutine(Wait2222());
+			StartCoroutine(WaitToHideMsg());
 		} 
 		else 
 		{
@@ -291,7 +291,7 @@ public class ReachedTarget : MonoBehaviour {
 			flag = true;
 		}
 	}
-	private IEnumerator Wait2222() 
+	private IEnumerator WaitToHideMsg() 
 	{		
 		yield return new WaitForSeconds(4);
 		revGearMsg = false;

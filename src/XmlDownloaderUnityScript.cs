@@ -163,11 +163,11 @@ public class XmlDownloaderUnityScript : MonoBehaviour
 	{
 		FlurryAnalytics.Instance ().LogEvent ("More Apps Interstitial Clicked - " + interstitial_ads_name);
 		if (Application.platform == RuntimePlatform.Android) {
-			var UrlToopenWP = interstialClickableURL + "&referrer=utm_source%3D" + Analytics_appname + "%26utm_medium%3DBigBannerAds%26utm_content%3D" + interstitial_ads_name.Replace (" ", string.Empty) + "%26utm_campaign%3D" + interstitial_ads_name.Replace (" ", string.Empty);
-			Application.OpenURL (UrlToopenWP);
-		} else {
-			var UrlToopenAndroid = interstialClickableURL + "&ct=BigBanner-" + Analytics_appname + "&mt=8";
+			var UrlToopenAndroid = interstialClickableURL + "&referrer=utm_source%3D" + Analytics_appname + "%26utm_medium%3DBigBannerAds%26utm_content%3D" + interstitial_ads_name.Replace (" ", string.Empty) + "%26utm_campaign%3D" + interstitial_ads_name.Replace (" ", string.Empty);
 			Application.OpenURL (UrlToopenAndroid);
+		} else {
+			var UrlToopenIOS = interstialClickableURL + "&ct=BigBanner-" + Analytics_appname + "&mt=8";
+			Application.OpenURL (UrlToopenIOS);
 		}
 
 	}
