@@ -29,7 +29,8 @@ public class ReachedTarget : MonoBehaviour {
 	/// Static, so it can be read without a reference to this component; Start resets it to 0 and a
 	/// drop sets it to 1.
 	/// </summary>
-	public static int isdropping;	public GameObject[] box;	
+	public static int isdropping;
+	public GameObject[] box;
 	private Timer tiRef;	
 	
 	private Rect windowRect;	
