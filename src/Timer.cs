@@ -2,8 +2,7 @@
  * Runs one mission round. Start reads the vehicle choice and the mission's length in seconds, then
  * sets the localized button and mission text. Pressing OK starts the countdown coroutine, which
  * writes min and sec once a second. Update shows min and sec and raises the shared static gameover
- * flag one second after they reach zero. Button handlers pause, reload or switch cameras, and
- * WakeCharacter walks a character forward and then plays a cheer whenever its static flag is set.
+ * flag one second after they reach zero. Button handlers pause, reload or switch cameras.
  */
 using UnityEngine;
 using System.Collections;
@@ -319,61 +318,4 @@ public class Timer : MonoBehaviour
 	private float originalWidth = 1280;  // designed ui res width
 	private float originalHeight = 720;  // designed ui res height
 	private Vector3 scale;
-}
-
-/// <summary>
-/// Walks the object forward at 1.2 units per second until the start flag is set. Setting the public
-/// static cheerbool plays the cheer sound and animation once per setting.
-/// </summary>
-public class WakeCharacter : MonoBehaviour
-{    
-    bool start;
-    public static bool cheerbool = false;
-    AudioSource cheersnd;
-    int t = 1;
-
-    // Use this for initialization
-    void Start ()
-    {
-        // Statics survive scene loads, so the flag is cleared here.
-        cheerbool = false;
-        cheersnd = gameObject.GetComponent<AudioSource>();
-    }
-
-    // Update is called once per frame
-    void Update ()
-    {
-        // t is 0 while a Cheer coroutine runs, so holding cheerbool true does not restart the clip
-        // every frame.
-        if(cheerbool && t == 1) {
-            Debug.Log("Cheer");
-            cheersnd.Play();
-            transform.GetComponent<Animation>().Play("Cheer");
-            StartCoroutine(Cheer());
-        }
-
-        // A new Move coroutine starts on every frame until the first one finishes after 3 seconds
-        // and sets start.
-        if((!start)) {
-            transform.Translate(Vector3.forward * Time.deltaTime * 1.2f);
-            transform.GetComponent<Animation>().Play("Walk");
-            StartCoroutine(Move(3.0f));
-        }
-    }
-
-    IEnumerator Move(float sec) {
-        yield return new WaitForSeconds (sec);
-        start = true;
-        transform.GetComponent<Animation>().Play("Idle");
-    }
-
-    IEnumerator Cheer() {
-        t = 0;
-        // Waits for the length of the "Cheer" clip, then returns to the default animation and
-        // re-arms the trigger.
-        yield return new WaitForSeconds(transform.GetComponent<Animation>()["Cheer"].length);
-        transform.GetComponent<Animation>().Play();
-        cheerbool = false;
-        t = 1;
-    }
 }
