@@ -484,12 +484,12 @@ public class ButtonIconScript : MonoBehaviour {
 
         if (Application.platform == RuntimePlatform.Android)
         {
-            string new_clickableLink = (clickableLink + "&referrer=utm_source%3D" + this.Analytics_appname + "%26utm_medium%3DSmallIconAds%26utm_content%3D" + this.displayText.text.Replace(" ", string.Empty) + "%26utm_campaign%3D" + this.displayText.text.Replace(" ", string.Empty));
+            string new_clickableLink = clickableLink + "&referrer=utm_source%3D" + Analytics_appname + "%26utm_medium%3DSmallIconAds%26utm_content%3D" + displayText.text.Replace(" ", string.Empty) + "%26utm_campaign%3D" + displayText.text.Replace(" ", string.Empty);
             Application.OpenURL(new_clickableLink);
         }
         else
         {
-            string new_clickableLink = (urlLink + "&ct=SmallIcon-" + this.Analytics_appname + "&mt=8");
+            string new_clickableLink = urlLink + "&ct=SmallIcon-" + Analytics_appname + "&mt=8";
             Application.OpenURL(new_clickableLink);
 
         }

@@ -210,7 +210,7 @@ public class Timer : MonoBehaviour
 		Time.timeScale = 1f;
 		// Stopping all coroutines first means a second OK press restarts the countdown from s
 		// instead of running two, and it also cancels a pending WaitFor1Sec.
-		base.StopAllCoroutines();
+		StopAllCoroutines();
 		StartCoroutine(countdown());
 		controls.SetActive(true);
 		if(rollerAndAll) onClick();

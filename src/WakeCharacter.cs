@@ -34,7 +34,7 @@ public class WakeCharacter : MonoBehaviour
 
         // A new Move coroutine starts on every frame until the first one finishes after 3 seconds
         // and sets start.
-        if((!start)) {
+        if(!start) {
             transform.Translate(Vector3.forward * Time.deltaTime * 1.2f);
             transform.GetComponent<Animation>().Play("Walk");
             StartCoroutine(Move(3.0f));

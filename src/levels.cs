@@ -29,7 +29,7 @@ public class levels : MonoBehaviour {
 
 	void OnGUI()
 	{
-		if (!(flag)) {
+		if (!flag) {
 						if (PlayerPrefs.GetString ("veh") == "BuildRoad") {
 								for (int i = 0; i < 3; i++) {
 										int j = i;

@@ -55,7 +55,7 @@ public class localizedScript : MonoBehaviour {
 
 		string localStr = string.Empty;
 
-		switch ((Application.systemLanguage).ToString())
+		switch (Application.systemLanguage.ToString())
 		{
 			
 		case  "French" :
