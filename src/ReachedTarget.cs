@@ -22,7 +22,7 @@ public class ReachedTarget : MonoBehaviour {
 	private Quaternion cartrot;	
 	private bool movLil,isTruckRev;	
 	private bool missflag,revGearMsg,lookbool;	
-	private bool hidedropbtn,b,prefflag;	
+	private bool showdropbtn,b,prefflag;	
 	private bool cheerbool;	
 	public bool flag;	
 	/// <summary>
@@ -132,7 +132,7 @@ public class ReachedTarget : MonoBehaviour {
 	{
 		tiRef.camButton.gameObject.SetActive(false);
 	}
-	if (hidedropbtn) 
+	if (showdropbtn) 
 	{
 		tiRef.dropButton.gameObject.SetActive(true);
 	}
@@ -146,7 +146,7 @@ public class ReachedTarget : MonoBehaviour {
 		// Taps are ignored while the game is paused or this object is inactive.
 		if (Time.timeScale == 1 && gameObject.activeInHierarchy) 
 		{
-			hidedropbtn = false;
+			showdropbtn = false;
 			isdropping = 1;
 			GameObject.FindGameObjectWithTag("dhuman").GetComponent<DestWakeCharacter>().enabled = true;		
 			// Removing the door collider lets the tipped boxes fall out; WaitforNext adds a
@@ -205,7 +205,7 @@ public class ReachedTarget : MonoBehaviour {
 			}
 			GUI.matrix = backup;
 		}
-		if (hidedropbtn) {
+		if (showdropbtn) {
 		}
 	}
 	void DoMyWindow(int windowID)
@@ -306,7 +306,7 @@ public class ReachedTarget : MonoBehaviour {
 		{
 			box[i].AddComponent<Rigidbody>();
 			box[i].transform.parent = parentgo.transform;
-			hidedropbtn = true;
+			showdropbtn = true;
 		}
 		
 	}
